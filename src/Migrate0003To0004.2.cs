@@ -1,6 +1,6 @@
 using System.Diagnostics.CodeAnalysis;
-using CBernhardt.Data;
-using CBernhardt.Data.SqlServer;
+using GallaTor.Data;
+using GallaTor.Data.SqlServer;
 using Lordaren.Core.Data;
 using Microsoft.Data.SqlClient;
 

@@ -1,4 +1,3 @@
-using GallaTor.Core;
 using GallaTor.Data.SqlServer;
 using Lordaren.Core.Data;
 using Microsoft.Data.SqlClient;

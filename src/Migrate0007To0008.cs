@@ -2,7 +2,6 @@ using System;
 
 using GallaTor.Data.SqlServer;
 using Lordaren.Core.Data;
-using Lordaren.Core.Migrations;
 
 namespace Lordaren.Belterex.Data.Migrations
 {

@@ -1,7 +1,7 @@
 using System;
 using System.Data.Common;
 
-using CBernhardt.Data.SqlServer;
+using GallaTor.Data.SqlServer;
 
 using Lordaren.Core.Data;
 

@@ -1,4 +1,3 @@
-using GallaTor.Core.Exceptions;
 using GallaTor.Data;
 using GallaTor.Data.SqlServer;
 using Lordaren.Core.Data;
