@@ -47,6 +47,7 @@ public sealed class StandInConnection(SqlServerStandIn server) : DbConnection
 public sealed class StandInTransaction : DbTransaction
 {
     private readonly StandInConnection connection;
+    private readonly StandInDatabase database;
     private readonly (Dictionary<string, StandInTable>, int) snapshot;
     private readonly IsolationLevel isolationLevel;
 
@@ -54,7 +55,9 @@ public sealed class StandInTransaction : DbTransaction
     {
         this.connection = connection;
         this.isolationLevel = isolationLevel;
-        snapshot = connection.OpenDatabase.Snapshot();
+        database = connection.OpenDatabase;
+        snapshot = database.Snapshot();
+        database.OpenTransactions++;
     }
 
     public override IsolationLevel IsolationLevel => isolationLevel;
@@ -64,7 +67,7 @@ public sealed class StandInTransaction : DbTransaction
 
     public override void Rollback()
     {
-        connection.OpenDatabase.Restore(snapshot);
+        database.Restore(snapshot);
         End();
     }
 
@@ -80,6 +83,7 @@ public sealed class StandInTransaction : DbTransaction
         if (connection.Transaction != this)
             throw new InvalidOperationException("The transaction has already ended.");
         connection.Transaction = null;
+        database.OpenTransactions--;
     }
 }
 
@@ -118,7 +122,7 @@ public sealed class StandInCommand : DbCommand
     private DataTable Run(out int affected)
     {
         var connection = (StandInConnection)Connection ?? throw new InvalidOperationException("The command has no connection.");
-        return connection.OpenDatabase.Execute(CommandText, parameters, connection.Transaction != null, out affected);
+        return connection.OpenDatabase.Execute(CommandText, parameters, out affected);
     }
 }
 

@@ -23,7 +23,7 @@ public sealed class StandInTable(string name, List<string> columns, HashSet<int>
     }
 }
 
-/// <summary>A command text that the database accepted, and whether it ran inside a transaction.</summary>
+/// <summary>A command text that the database accepted, and whether a transaction was open on the database then.</summary>
 public sealed record StandInStatement(string Text, bool InTransaction);
 
 /// <summary>
@@ -42,6 +42,9 @@ public sealed class StandInDatabase(string name)
     /// <summary>Every accepted command text, in order.</summary>
     public List<StandInStatement> Log { get; } = [];
 
+    /// <summary>The transactions begun on this database and not yet ended.</summary>
+    internal int OpenTransactions { get; set; }
+
     internal (Dictionary<string, StandInTable> Tables, int LogCount) Snapshot()
         => (Tables.ToDictionary(t => t.Key, t => t.Value.Copy(), StringComparer.OrdinalIgnoreCase), Log.Count);
 
@@ -54,7 +57,7 @@ public sealed class StandInDatabase(string name)
     }
 
     /// <summary>Runs a command text; returns the result of its last SELECT that answered, if any.</summary>
-    internal DataTable Execute(string text, DbParameterCollection parameters, bool inTransaction, out int affected)
+    internal DataTable Execute(string text, DbParameterCollection parameters, out int affected)
     {
         var script = (TSqlScript)new TSql160Parser(true).Parse(new StringReader(text), out var errors);
         if (errors.Count > 0)
@@ -79,7 +82,7 @@ public sealed class StandInDatabase(string name)
                     break;
             }
         }
-        Log.Add(new StandInStatement(text, inTransaction));
+        Log.Add(new StandInStatement(text, OpenTransactions > 0));
         return result;
     }
 
