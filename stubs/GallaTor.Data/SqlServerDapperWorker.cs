@@ -28,7 +28,7 @@ public class SqlServerDapperWorker
     internal ILogger Logger { get; }
 
     /// <summary>Opens a connection to the database <paramref name="dbId"/>.</summary>
-    public DbConnection Open(Enum dbId)
+    internal DbConnection Open(Enum dbId)
     {
         var connection = factory.CreateConnection() ?? throw new InvalidOperationException("The DbProviderFactory made no connection.");
         connection.ConnectionString = dbStore[dbId];

@@ -6,7 +6,7 @@ using System.Data.Common;
 
 namespace SqlServerStandIn;
 
-public sealed class StandInConnection(SqlServerStandIn server) : DbConnection
+internal sealed class StandInConnection(SqlServerStandIn server) : DbConnection
 {
     private StandInDatabase database;
 
@@ -44,7 +44,7 @@ public sealed class StandInConnection(SqlServerStandIn server) : DbConnection
 }
 
 /// <summary>Snapshots the database when it begins; Rollback (or disposing it uncommitted) restores it.</summary>
-public sealed class StandInTransaction : DbTransaction
+internal sealed class StandInTransaction : DbTransaction
 {
     private readonly StandInConnection connection;
     private readonly StandInDatabase database;
@@ -87,7 +87,7 @@ public sealed class StandInTransaction : DbTransaction
     }
 }
 
-public sealed class StandInCommand : DbCommand
+internal sealed class StandInCommand : DbCommand
 {
     private readonly StandInParameterCollection parameters = new();
 
@@ -126,7 +126,7 @@ public sealed class StandInCommand : DbCommand
     }
 }
 
-public sealed class StandInParameter : DbParameter
+internal sealed class StandInParameter : DbParameter
 {
     public override DbType DbType { get; set; } = DbType.String;
     public override ParameterDirection Direction { get; set; } = ParameterDirection.Input;
@@ -139,7 +139,7 @@ public sealed class StandInParameter : DbParameter
     public override void ResetDbType() => DbType = DbType.String;
 }
 
-public sealed class StandInParameterCollection : DbParameterCollection
+internal sealed class StandInParameterCollection : DbParameterCollection
 {
     private readonly List<DbParameter> items = [];
 
