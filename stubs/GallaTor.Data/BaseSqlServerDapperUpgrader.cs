@@ -51,9 +51,10 @@ public abstract class BaseSqlServerDapperUpgrader<TWorker, TUpdater>
             var updater = (TUpdater)Activator.CreateInstance(step.Type, serviceProvider)!;
             foreach (var (db, required) in updater.NeighborRequirements)
             {
-                if (!versions.TryGetValue(db, out var found) || found < required)
+                var known = versions.TryGetValue(db, out var found);
+                if (!known || found < required)
                     throw new InvalidOperationException(
-                        $"{step.Type.Name} requires {db} at version {required} or later, found {(versions.ContainsKey(db) ? found : "none")}.");
+                        $"{step.Type.Name} requires {db} at version {required} or later, found {(known ? found : "none")}.");
             }
             worker.Logger.LogInformation("{Step}: upgrading {Db} from {From} to {To}", step.Type.Name, dbId, version, step.To);
             try
