@@ -136,7 +136,7 @@ namespace Lordaren.Belterex.Data.Migrations
 "     @TDPremVel varchar(10)," + Environment.NewLine +
 "     @TemoinPere varchar(1)," + Environment.NewLine +
 "     @CpPere varchar(2)," + Environment.NewLine +
-"     @NumPere varchar(22)" + Environment.NewLine +
+"     @NumPere varchar(12)" + Environment.NewLine +
 "AS" + Environment.NewLine +
 "BEGIN" + Environment.NewLine +
 Environment.NewLine +

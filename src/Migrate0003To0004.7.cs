@@ -435,8 +435,7 @@ ON ProdOC.CpCheptel = IndMarqOC.CpCheptel AND ProdOC.Cheptel = IndMarqOC.Cheptel
 
 
         // Keeps, per herd and species, the production period with the latest start date. Ties on
-        // that date return every tied row. The subquery groups on CpCheptel too, but the join does
-        // not match on it, so two country codes sharing a herd number and species can cross-match.
+        // that date return every tied row.
         this.EnqueueWithInfo(@"CREATE VIEW belterex.V_Max_PeriodeProduction
 WITH SCHEMABINDING
 AS
@@ -452,7 +451,7 @@ INNER JOIN (SELECT CpCheptel,
                    MAX(TDDebPr) AS MaxDeTDDebPr
             FROM belterex.PRD
             GROUP BY CpCheptel, Cheptel, Espece) AS Max_PerPro
-ON p.TDDebPr = Max_PerPro.MaxDeTDDebPr AND p.Espece = Max_PerPro.Espece AND p.Cheptel = Max_PerPro.Cheptel");
+ON p.TDDebPr = Max_PerPro.MaxDeTDDebPr AND p.Espece = Max_PerPro.Espece AND p.Cheptel = Max_PerPro.Cheptel AND p.CpCheptel = Max_PerPro.CpCheptel");
 
 
     }

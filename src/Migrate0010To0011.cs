@@ -656,8 +656,8 @@ internal class Migrate0010To0011 : BaseSqlServerDapperUpdater
                      cf.NuCahCharg
               FROM belterex.SKB b
               INNER JOIN belterex.COF cf ON b.NuComFab = cf.NuComFab
-              LEFT JOIN belterex.REFREP refb1 ON b.RepPdt1 = refb1.RefPdt
-              LEFT JOIN belterex.REFREP refb2 ON b.RepPdt2 = refb2.RefPdt;
+              LEFT JOIN belterex.REFREP refb1 ON b.CodeFab = refb1.CodeFab AND b.TypPdt = refb1.TypPdt AND b.RepPdt1 = refb1.RefPdt AND b.CodeEspece = refb1.CodeEspece
+              LEFT JOIN belterex.REFREP refb2 ON b.CodeFab = refb2.CodeFab AND b.TypPdt = refb2.TypPdt AND b.RepPdt2 = refb2.RefPdt AND b.CodeEspece = refb2.CodeEspece;
             """);
 
         // This view is built on V_BOUCLES_BOVINES and V_STOCK_ELEVEUR_DISPO is built on this one,

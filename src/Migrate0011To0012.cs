@@ -109,7 +109,7 @@ AS
               WHERE innerChep.TypeTiers='1'
               GROUP BY innerChep.NumeroTiers) AS MaxDet
         INNER JOIN remote.dbo_TIERS Chept
-        ON (MaxDet.NumeroTiers = Chept.NumeroTiers) AND (MaxDet.MaxDeDtDebActivite = Chept.DtDebActivite));");
+        ON (MaxDet.NumeroTiers = Chept.NumeroTiers) AND (MaxDet.MaxDeDtDebActivite = Chept.DtDebActivite) AND (Chept.TypeTiers='1'));");
 
     // V_ADRESSE
     EnqueueWithInfo(@"CREATE VIEW dbo.V_ADRESSE
@@ -385,21 +385,21 @@ BEGIN
   EXEC remote.stats_sp_Calcul_Etat_Stock_N98;
 
   -- Recherche des tranches libres
-  TRUNCATE TABLE remote.stats_N98_TRANCHE_DISPONIBLE;
+  DELETE FROM remote.stats_N98_TRANCHE_DISPONIBLE;
 
   DECLARE @Dept AS CHAR(2);
   DECLARE @DebutTranche AS CHAR(10);
   DECLARE @FinTranche AS CHAR(10);
   DECLARE CurseurTr CURSOR FOR
     SELECT Departement, DebutTranche, FinTranche
-    FROM remote.stats_N98_TRANCHES_ACTIVES;
+    FROM remote.ref_N98_TRANCHES_ACTIVES;
 
   OPEN CurseurTr;
   FETCH NEXT FROM CurseurTr INTO @Dept, @DebutTranche, @FinTranche
   WHILE @@FETCH_STATUS = 0
   BEGIN
 
-    EXEC remote.stats_sp_ChercheTrancheN98Disponible @DebTrancheN98=@DebutTranche, @FinTrancheN98=@FinTranche, @Departement=@Dept;
+    EXEC remote.ipg_sp_ChercheTrancheN98Disponible @DebTrancheN98=@DebutTranche, @FinTrancheN98=@FinTranche, @Departement=@Dept;
 
     FETCH NEXT FROM CurseurTr INTO @Dept, @DebutTranche, @FinTranche;
 

@@ -55,7 +55,7 @@ namespace Lordaren.Belterex.Data.Migrations
                             "              WHERE innerChep.TypeTiers='1'" + Environment.NewLine +
                             "              GROUP BY innerChep.NumeroTiers) AS MaxDet" + Environment.NewLine +
                             "        INNER JOIN remote.dbo_TIERS Chept" + Environment.NewLine +
-                            "        ON (MaxDet.NumeroTiers = Chept.NumeroTiers) AND (MaxDet.MaxDeDtDebActivite = Chept.DtDebActivite));");
+                            "        ON (MaxDet.NumeroTiers = Chept.NumeroTiers) AND (MaxDet.MaxDeDtDebActivite = Chept.DtDebActivite) AND (Chept.TypeTiers='1'));");
         }
     }
 }

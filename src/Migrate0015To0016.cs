@@ -64,7 +64,7 @@ namespace Lordaren.Belterex.Data.Migrations
                             "              WHERE innerChep.TypeTiers='1'" + Environment.NewLine +
                             "              GROUP BY innerChep.NumeroTiers) AS MaxDet" + Environment.NewLine +
                             "        INNER JOIN remote.dbo_TIERS Chept" + Environment.NewLine +
-                            "        ON (MaxDet.NumeroTiers = Chept.NumeroTiers) AND (MaxDet.MaxDeDtDebActivite = Chept.DtDebActivite));");
+                            "        ON (MaxDet.NumeroTiers = Chept.NumeroTiers) AND (MaxDet.MaxDeDtDebActivite = Chept.DtDebActivite) AND (Chept.TypeTiers='1'));");
             // This copies the attribution date only onto SKB rows of TypeBou '4' that match both
             // the animal and the herd. Unmatched rows keep their current TDAttribution.
             EnqueueWithInfo("ALTER PROCEDURE belterex.sp_MajDtAttributionSKB" + Environment.NewLine +
@@ -135,7 +135,7 @@ namespace Lordaren.Belterex.Data.Migrations
                             "  EXEC remote.stats_sp_Calcul_Etat_Stock_N98;" + Environment.NewLine +
                             Environment.NewLine +
                             "  -- Recherche des tranches libres" + Environment.NewLine +
-                            "  TRUNCATE TABLE remote.ipg_N98_TRANCHE_DISPONIBLE;" + Environment.NewLine +
+                            "  DELETE FROM remote.ipg_N98_TRANCHE_DISPONIBLE;" + Environment.NewLine +
                             Environment.NewLine +
                             "  DECLARE @Dept AS CHAR(2);" + Environment.NewLine +
                             "  DECLARE @DebutTranche AS CHAR(10);" + Environment.NewLine +
