@@ -35,11 +35,11 @@ namespace Lordaren.Belterex.Data.Migrations {
         }
 
         private void Create_Remotes() {
-            string bDD = DBStore.DatabaseName(LordarenDatabases.Elevage);
+            string elevageDbName = DBStore.DatabaseName(LordarenDatabases.Elevage);
             // The procedures refer to this synonym as remote.ref_TYPE_ABO_INTERNET. Their CodePack
             // and CodeService lookups resolve through it when they run, so it must point at the
             // Elevage reference table before any import is called.
-            EnqueueCreateSynonym("remote", bDD, "ref", "TYPE_ABO_INTERNET");
+            EnqueueCreateSynonym("remote", elevageDbName, "ref", "TYPE_ABO_INTERNET");
         }
 
         /// <summary>

@@ -135,7 +135,7 @@ internal class Migrate0004To0005 : BaseSqlServerDapperUpdater
         // Copies every existing DAB row from EdeOld. SELECT * depends on both tables having the
         // same column order. TimeOut 0 lets the copy run with no time limit. The default options
         // mean that constraints are not checked and triggers do not fire.
-        var p = new SqlServerQueryBulkCopyParams()
+        var bulkCopyParams = new SqlServerQueryBulkCopyParams()
         {
             SourceDBId = LordarenDatabases.EdeOld,
             SourceSqlCountCommand = "SELECT COUNT(*) FROM belterex.DAB;",
@@ -149,6 +149,6 @@ internal class Migrate0004To0005 : BaseSqlServerDapperUpdater
 
         // Must be queued after CREATE TABLE, because the destination table has to exist when the
         // copy runs.
-        EnqueueBulkCopy(p);
+        EnqueueBulkCopy(bulkCopyParams);
     }
 }

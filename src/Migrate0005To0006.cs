@@ -19,7 +19,6 @@ namespace Lordaren.Belterex.Data.Migrations
         public Migrate0005To0006(IServiceProvider serviceProvider)
             : base(LordarenDatabases.RendaTo, serviceProvider)
         {
-            return;
         }
 
         /// <summary>
@@ -35,8 +34,6 @@ namespace Lordaren.Belterex.Data.Migrations
             Create_ENGDEM();
             Create_ENGDEM_HISTO();
             Create_COURRIER();
-
-            return;
         }
 
         private void Create_EDI()
@@ -142,8 +139,6 @@ END");
                 Options = SqlBulkCopyOptions.Default
             };
             EnqueueBulkCopy(oParams);
-
-            return;
         }
 
         private void Create_ENGDEM()
@@ -260,8 +255,6 @@ END");
                 Options = SqlBulkCopyOptions.Default
             };
             EnqueueBulkCopy(oParams);
-
-            return;
         }
 
         private void Create_ENGDEM_HISTO()
@@ -372,8 +365,6 @@ END");
                 Options = SqlBulkCopyOptions.Default
             };
             EnqueueBulkCopy(oParams);
-
-            return;
         }
 
         private void Create_COURRIER()
@@ -478,8 +469,6 @@ END");
                 Options = SqlBulkCopyOptions.Default
             };
             EnqueueBulkCopy(oParams);
-
-            return;
         }
     }
 }
